@@ -1,0 +1,198 @@
+using UnityEngine;
+using UnityEngine.Rendering;
+
+public class Interact : MonoBehaviour
+{
+    private int clickCount;
+    private bool isOnBack = true;
+    private bool canInteract = true;
+    private int clickCount2;
+
+    private float amountToWaitUntilRefresh = .2f;
+    private float amountToWaitUntilRefreshMax = .2f;
+
+    private const string ROTATE_TO_FRONT = "RotateToFront";
+    private const string ROTATE_TO_BACK = "RotateToBack";
+
+    [SerializeField] private Animator animator;
+    [SerializeField] private SortingGroup sortingGroup;
+
+    void OnMouseUp()
+    {
+        animator.enabled = true;
+    }
+
+    public void Flip()
+    {
+        if (!canInteract)
+        {
+            return;
+        }
+        if (Input.GetMouseButtonDown(0))
+        {
+            clickCount += 1;
+            if (clickCount == 2)
+            {
+                ResetCardStats();
+                if (isOnBack)
+                {
+                    animator.Play(ROTATE_TO_FRONT);
+                }
+                else
+                {
+                    animator.Play(ROTATE_TO_BACK);
+                }
+            }
+        }
+    }
+
+    public void JustFlip()
+    {
+        ResetCardStats();
+        if (isOnBack)
+        {
+            animator.Play(ROTATE_TO_FRONT);
+        }
+        else
+        {
+            animator.Play(ROTATE_TO_BACK);
+        }
+    }
+
+    public void JustFlipBack()
+    {
+        ResetCardStats();
+        animator.Play(ROTATE_TO_FRONT);
+    }
+
+    public void Flip2()
+    {
+        if (!canInteract)
+        {
+            return;
+        }
+
+        if (Input.GetMouseButtonDown(1))
+        {
+            {
+                clickCount2 += 1;
+                if (clickCount2 == 2)
+                {
+                    UpRightPos();
+                }
+            }
+        }
+    }
+
+    public void Rotate1()
+    {
+        if (!canInteract)
+        {
+            return;
+        }
+
+        if (Input.GetKey(KeyCode.LeftShift) || Input.GetKey (KeyCode.RightShift))
+        {
+            if (Input.GetMouseButton(0))
+            {
+                animator.enabled = false;
+                Quaternion rotch = transform.rotation;
+                rotch *= Quaternion.Euler(0f, 0f, 30);
+                transform.rotation = Quaternion.Slerp(transform.rotation, rotch, Time.deltaTime);
+                return;
+            }
+        }
+        if (Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift))
+        {
+            if (Input.GetMouseButton(1))
+            {
+                animator.enabled = false;
+                Quaternion rotch = transform.rotation;
+                rotch *= Quaternion.Euler(0f, 0f, -30);
+                transform.rotation = Quaternion.Slerp(transform.rotation, rotch, Time.deltaTime);
+            }
+        }
+    }
+
+    public void Rotate90()
+    {
+        if (!canInteract)
+        {
+            return;
+        }
+
+        if (Input.GetKey(KeyCode.LeftControl) || Input.GetKey(KeyCode.RightControl))
+        {
+            if (Input.GetMouseButtonDown(0))
+            {
+                animator.enabled = false;
+                Quaternion rotch = transform.rotation;
+                rotch *= Quaternion.Euler(0f, 0f, 90);
+                transform.rotation = rotch;
+                return;
+            }
+        }
+        if (Input.GetKey(KeyCode.LeftControl) || Input.GetKey(KeyCode.RightControl))
+        {
+            if (Input.GetMouseButtonDown(1))
+            {
+                animator.enabled = false;
+                Quaternion rotch = transform.rotation;
+                rotch *= Quaternion.Euler(0f, 0f, -90);
+                transform.rotation = rotch;
+            }
+        }
+    }
+
+    void Update()
+    {
+        if (clickCount > 0)
+        {
+            amountToWaitUntilRefresh -= Time.deltaTime;
+            if (amountToWaitUntilRefresh < 0f)
+            {
+                clickCount = 0;
+                amountToWaitUntilRefresh = amountToWaitUntilRefreshMax;
+            }
+        }
+
+        if (clickCount2 > 0)
+        {
+            amountToWaitUntilRefresh -= Time.deltaTime;
+            if (amountToWaitUntilRefresh < 0f)
+            {
+                clickCount2 = 0;
+                amountToWaitUntilRefresh = amountToWaitUntilRefreshMax;
+            }
+        }
+    }
+
+    private void ResetCardStats()
+    {
+        clickCount = 0;
+        isOnBack = !isOnBack;
+    }
+
+    public void DisableCanInteract()
+    {
+        canInteract = false;
+    }
+
+    public void EnableCanInteract()
+    {
+        canInteract = true;
+    }
+
+    private void UpRightPos()
+    {
+        if (isOnBack)
+        {
+            transform.rotation = Quaternion.identity;
+        }
+        else
+        {
+            transform.rotation = new Quaternion(0f, 180f, 0f, 0f);
+        }
+        clickCount2 = 0;
+    }
+}
