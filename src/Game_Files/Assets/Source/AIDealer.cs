@@ -78,6 +78,7 @@ public class AIDealer : MonoBehaviour
                 spawnPlayer.ReturnPlayerByIndex(i).ownedChips.Add(chip);
                 chipOffset += chipOffsetSide;
             }
+            spawnPlayer.ReturnPlayerByIndex(i).UpdatePoints();
 
             chipOffset = originalChipOffset;
         }

@@ -48,6 +48,8 @@ public class PlayerCreation : MonoBehaviour
         if(inputString != null)
         {
             playerNames.Add(inputString);
+            while (playerIcons.Count < playerNames.Count)
+                playerIcons.Add(defaultIcon);
             NextPlayer();
             inputField.text = null;
         }

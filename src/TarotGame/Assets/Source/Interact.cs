@@ -17,6 +17,14 @@ public class Interact : MonoBehaviour
     [SerializeField] private Animator animator;
     [SerializeField] private SortingGroup sortingGroup;
 
+    void OnMouseOver()
+    {
+        Flip();
+        Flip2();
+        Rotate1();
+        Rotate90();
+    }
+
     void OnMouseUp()
     {
         animator.enabled = true;

@@ -49,11 +49,14 @@ public class LobbyManager : MonoBehaviour
             {
                 spawnPlayer.SpawnPlayerFunction(PlayerCreation.Instance.playerNames[i], PlayerCreation.Instance.playerIcons[i],i);
             }
+            UnityEngine.SceneManagement.SceneManager.sceneLoaded -= SceneManager_sceneLoaded;
         }
     }
 
     void Update()
     {
+        if (loading)
+            loadingTime += Time.deltaTime;
         if (loading && loadingTime > 0f)
         {
             spawnPlayer.loadingScreen.Play("LoadingScreen");
