@@ -64,6 +64,8 @@ public class GameTests
         Assert.Contains("\"Name of Player number 1\"", host.Show());
         Play(host, "type Ann");
         Assert.True(LobbyManager.Instance.singlePlayer);
+        LobbyManager.Instance.CreateLobby(2);
+        Assert.False(LobbyManager.Instance.singlePlayer);
         Play(new Host(), "click TwoPlayerButton");
         Assert.False(LobbyManager.Instance.isReading);
     }

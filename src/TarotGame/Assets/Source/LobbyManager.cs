@@ -33,6 +33,7 @@ public class LobbyManager : MonoBehaviour
         loading = true;
         UnityEngine.SceneManagement.SceneManager.sceneLoaded += SceneManager_sceneLoaded;
         UnityEngine.SceneManagement.SceneManager.LoadScene(1);
+        singlePlayer = false;
         if(playerCount == 1)
         {
             singlePlayer = true;
