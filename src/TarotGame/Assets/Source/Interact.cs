@@ -6,7 +6,7 @@ public class Interact : MonoBehaviour
     private int clickCount;
     private bool isOnBack = true;
     private bool canInteract = true;
-    private int clickCount2;
+    private int rightClickCount;
 
     private float amountToWaitUntilRefresh = .2f;
     private float amountToWaitUntilRefreshMax = .2f;
@@ -20,8 +20,8 @@ public class Interact : MonoBehaviour
     void OnMouseOver()
     {
         Flip();
-        Flip2();
-        Rotate1();
+        Straighten();
+        RotateWhileHeld();
         Rotate90();
     }
 
@@ -73,7 +73,7 @@ public class Interact : MonoBehaviour
         animator.Play(ROTATE_TO_FRONT);
     }
 
-    public void Flip2()
+    public void Straighten()
     {
         if (!canInteract)
         {
@@ -83,16 +83,16 @@ public class Interact : MonoBehaviour
         if (Input.GetMouseButtonDown(1))
         {
             {
-                clickCount2 += 1;
-                if (clickCount2 == 2)
+                rightClickCount += 1;
+                if (rightClickCount == 2)
                 {
-                    UpRightPos();
+                    SetUpright();
                 }
             }
         }
     }
 
-    public void Rotate1()
+    public void RotateWhileHeld()
     {
         if (!canInteract)
         {
@@ -164,12 +164,12 @@ public class Interact : MonoBehaviour
             }
         }
 
-        if (clickCount2 > 0)
+        if (rightClickCount > 0)
         {
             amountToWaitUntilRefresh -= Time.deltaTime;
             if (amountToWaitUntilRefresh < 0f)
             {
-                clickCount2 = 0;
+                rightClickCount = 0;
                 amountToWaitUntilRefresh = amountToWaitUntilRefreshMax;
             }
         }
@@ -191,7 +191,7 @@ public class Interact : MonoBehaviour
         canInteract = true;
     }
 
-    private void UpRightPos()
+    private void SetUpright()
     {
         if (isOnBack)
         {
@@ -201,6 +201,6 @@ public class Interact : MonoBehaviour
         {
             transform.rotation = new Quaternion(0f, 180f, 0f, 0f);
         }
-        clickCount2 = 0;
+        rightClickCount = 0;
     }
 }
