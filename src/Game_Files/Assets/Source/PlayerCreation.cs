@@ -17,7 +17,6 @@ public class PlayerCreation : MonoBehaviour
     public static PlayerCreation Instance { get; private set; }
     public event System.EventHandler OnPlayersDone;
     private int playerNumber = 1;
-    private string inputString;
 
     [System.Obsolete]
     void Awake()
@@ -44,10 +43,9 @@ public class PlayerCreation : MonoBehaviour
 
     public void GetInput(string input)
     {
-        inputString = input;
-        if(inputString != null)
+        if(input != null)
         {
-            playerNames.Add(inputString);
+            playerNames.Add(input);
             while (playerIcons.Count < playerNames.Count)
                 playerIcons.Add(defaultIcon);
             NextPlayer();

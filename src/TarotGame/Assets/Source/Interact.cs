@@ -82,12 +82,10 @@ public class Interact : MonoBehaviour
 
         if (Input.GetMouseButtonDown(1))
         {
+            rightClickCount += 1;
+            if (rightClickCount == 2)
             {
-                rightClickCount += 1;
-                if (rightClickCount == 2)
-                {
-                    SetUpright();
-                }
+                SetUpright();
             }
         }
     }
@@ -104,9 +102,7 @@ public class Interact : MonoBehaviour
             if (Input.GetMouseButton(0))
             {
                 animator.enabled = false;
-                Quaternion rotch = transform.rotation;
-                rotch *= Quaternion.Euler(0f, 0f, 30);
-                transform.rotation = Quaternion.Slerp(transform.rotation, rotch, Time.deltaTime);
+                transform.rotation = Quaternion.Slerp(transform.rotation, transform.rotation * Quaternion.Euler(0f, 0f, 30), Time.deltaTime);
                 return;
             }
         }
@@ -115,9 +111,7 @@ public class Interact : MonoBehaviour
             if (Input.GetMouseButton(1))
             {
                 animator.enabled = false;
-                Quaternion rotch = transform.rotation;
-                rotch *= Quaternion.Euler(0f, 0f, -30);
-                transform.rotation = Quaternion.Slerp(transform.rotation, rotch, Time.deltaTime);
+                transform.rotation = Quaternion.Slerp(transform.rotation, transform.rotation * Quaternion.Euler(0f, 0f, -30), Time.deltaTime);
             }
         }
     }
@@ -134,9 +128,7 @@ public class Interact : MonoBehaviour
             if (Input.GetMouseButtonDown(0))
             {
                 animator.enabled = false;
-                Quaternion rotch = transform.rotation;
-                rotch *= Quaternion.Euler(0f, 0f, 90);
-                transform.rotation = rotch;
+                transform.rotation *= Quaternion.Euler(0f, 0f, 90);
                 return;
             }
         }
@@ -145,9 +137,7 @@ public class Interact : MonoBehaviour
             if (Input.GetMouseButtonDown(1))
             {
                 animator.enabled = false;
-                Quaternion rotch = transform.rotation;
-                rotch *= Quaternion.Euler(0f, 0f, -90);
-                transform.rotation = rotch;
+                transform.rotation *= Quaternion.Euler(0f, 0f, -90);
             }
         }
     }
