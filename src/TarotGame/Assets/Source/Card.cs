@@ -44,10 +44,10 @@ public class Card : MonoBehaviour
         interact.JustFlipBack();
     }
 
-    public void ModifySortingIndex(bool boolean)
+    public void ModifySortingIndex(bool lower)
     {
         SortingGroup sorting = GetComponent<SortingGroup>();
-        if (boolean)
+        if (lower)
         {
             sorting.sortingOrder = CardManager.Instance.GetCurrentCardSortingIndex();
             return;

@@ -40,10 +40,10 @@ public class LobbyManager : MonoBehaviour
         }
     }
 
-    void SceneManager_sceneLoaded(UnityEngine.SceneManagement.Scene arg0, UnityEngine.SceneManagement.LoadSceneMode arg1)
+    void SceneManager_sceneLoaded(UnityEngine.SceneManagement.Scene scene, UnityEngine.SceneManagement.LoadSceneMode mode)
     {
         Debug.Log("shees");
-        if (arg0 == UnityEngine.SceneManagement.SceneManager.GetSceneByBuildIndex(1))
+        if (scene == UnityEngine.SceneManagement.SceneManager.GetSceneByBuildIndex(1))
         {
             spawnPlayer = GameObject.FindObjectOfType<SpawnPlayer>();
             for (int i = 0; i < playerCount; i++)

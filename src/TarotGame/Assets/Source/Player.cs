@@ -55,11 +55,11 @@ public class Player : MonoBehaviour
         playerPointsText.text = $"Points: {points}";
     }
 
-    private void ModifySortingOrders(bool boolean)
+    private void ModifySortingOrders(bool onTurn)
     {
         foreach (Card card in ownedCards)
         {
-            if (boolean)
+            if (onTurn)
             {
                 card.ModifySortingIndex(false);
             }
@@ -79,8 +79,8 @@ public class Player : MonoBehaviour
         return !removedCardYet;
     }
 
-    public void SetRemovedCardBool(bool newBool)
+    public void SetRemovedCardBool(bool removedCard)
     {
-        removedCardYet = newBool;
+        removedCardYet = removedCard;
     }
 }

@@ -56,10 +56,10 @@ public class PlayerCountSelector : MonoBehaviour
 
     void Start()
     {
-        PlayerCreation.Instance.OnPlayersDone += Instance_OnPlayersDone1;
+        PlayerCreation.Instance.OnPlayersDone += Instance_OnPlayersDone;
     }
 
-    private void Instance_OnPlayersDone1(object sender, System.EventArgs e)
+    private void Instance_OnPlayersDone(object sender, System.EventArgs e)
     {
         MakeLobbyOfPlayers(playerCount);
     }
